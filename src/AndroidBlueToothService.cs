@@ -46,7 +46,7 @@ namespace MimeFen.Droid.DependencyServices
             //**************************************************************//
             public static byte[] INIT = { 27, 64, 13, 10 };
             public static byte[] FEED_LINE = { 10 };
-            public static byte[] SELECT_FONT_A = { 20, 33, 0 };
+            public static byte[] SELECT_FONT_A = { 27, 33, 0 };
             public static byte[] SET_BAR_CODE_HEIGHT = { 29, 104, 100 };
             public static byte[] PRINT_BAR_CODE_1 = { 29, 107, 2 };
             public static byte[] SEND_NULL_BYTE = { 0x00 };
@@ -153,7 +153,8 @@ namespace MimeFen.Droid.DependencyServices
             {
                 // The name must match exactly, with case-sensitive string equality. If two paired
                 // devices share a name, the first one enumerated is used.
-                var device = deviceAdapter?.BondedDevices.Where(bd => bd?.Name == deviceName).FirstOrDefault();
+                var device = deviceAdapter?.BondedDevices.Where(bd => bd?.Name == deviceName).FirstOrDefault()
+                    ?? throw new ArgumentException("No paired printer is named " + deviceName, nameof(deviceName));
 
                 try
                 {
@@ -185,7 +186,8 @@ namespace MimeFen.Droid.DependencyServices
             using (var bluetoothAdapter = BluetoothAdapter.DefaultAdapter)
 
             {
-                var device = bluetoothAdapter?.BondedDevices.Where(bd => bd?.Name == printerName).FirstOrDefault();
+                var device = bluetoothAdapter?.BondedDevices.Where(bd => bd?.Name == printerName).FirstOrDefault()
+                    ?? throw new ArgumentException("No paired printer is named " + printerName, nameof(printerName));
                 try
                 {
                     using (var _socket = device?.CreateRfcommSocketToServiceRecord(UUID.FromString("00001101-0000-1000-8000-00805f9b34fb")))
@@ -195,9 +197,9 @@ namespace MimeFen.Droid.DependencyServices
                         // That exception reaches the outer catch and is rethrown to the caller.
                         _socket?.Connect();
                         {
-                            // From here on, any failure is swallowed by the empty catch below, so
-                            // the caller sees success even if the report was cut short. The delay
-                            // and close after the catch still run.
+                            // From here on, a failure is kept until the delay and close below have
+                            // run, then thrown to the caller.
+                            Exception hata = null;
                             try
                             {
                                 if (!_socket.IsConnected) await _socket.ConnectAsync();
@@ -294,15 +296,16 @@ namespace MimeFen.Droid.DependencyServices
                                 // delay below.
                                 await Task.Delay(1000);
                             }
-                            catch (Exception)
+                            catch (Exception exception)
                             {
-
+                                hata = exception;
                             }
                             // Waits before closing so bytes still queued on the link can reach the
                             // printer. Closing right after the last write can drop the end of the
                             // output.
                             await Task.Delay(3000);
                             _socket.Close();
+                            if (hata != null) throw hata;
                         }
                     }
 
@@ -323,7 +326,8 @@ namespace MimeFen.Droid.DependencyServices
             using (var bluetoothAdapter = BluetoothAdapter.DefaultAdapter)
 
             {
-                var device = bluetoothAdapter?.BondedDevices.Where(bd => bd?.Name == printerName).FirstOrDefault();
+                var device = bluetoothAdapter?.BondedDevices.Where(bd => bd?.Name == printerName).FirstOrDefault()
+                    ?? throw new ArgumentException("No paired printer is named " + printerName, nameof(printerName));
                 try
                 {
                     using (var _socket = device?.CreateRfcommSocketToServiceRecord(UUID.FromString("00001101-0000-1000-8000-00805f9b34fb")))
@@ -400,7 +404,8 @@ namespace MimeFen.Droid.DependencyServices
             using (var bluetoothAdapter = BluetoothAdapter.DefaultAdapter)
 
             {
-                var device = bluetoothAdapter?.BondedDevices.Where(bd => bd?.Name == printerName).FirstOrDefault();
+                var device = bluetoothAdapter?.BondedDevices.Where(bd => bd?.Name == printerName).FirstOrDefault()
+                    ?? throw new ArgumentException("No paired printer is named " + printerName, nameof(printerName));
                 try
                 {
                     using (var _socket = device?.CreateRfcommSocketToServiceRecord(UUID.FromString("00001101-0000-1000-8000-00805f9b34fb")))
@@ -412,10 +417,12 @@ namespace MimeFen.Droid.DependencyServices
                         // the expiry; the first two fields of each group are not printed. The
                         // input must have at least 6 × SatilacakAdet fields. For example, 2 slips
                         // read indexes 2–5 and 8–11, so they need 12 fields. With fewer fields,
-                        // the IndexOutOfRangeException is swallowed below and printing stops
-                        // mid-slip. A null input throws here and is rethrown to the caller.
+                        // printing stops mid-slip and the IndexOutOfRangeException reaches the
+                        // caller after the delay and close below. A null input throws here and is
+                        // rethrown to the caller.
                         string[] parcalar = input.Split('!');
                         {
+                            Exception hata = null;
                             try
                             {
                                 for (int j = 0; j < SatilacakAdet; j++)
@@ -493,8 +500,8 @@ namespace MimeFen.Droid.DependencyServices
 										// Any other length is grouped 4-6-4 and needs at least 14
 										// characters. For example, "12345678901234" becomes "1234
 										// 567890 1234". Characters after the 14th are not printed.
-										// A shorter PIN throws ArgumentOutOfRangeException, which
-										// the catch below swallows, so the slip stops here.
+										// A shorter PIN throws ArgumentOutOfRangeException, so the
+										// slip stops here and the caller gets that exception.
 										buffer = Encoding.UTF8.GetBytes(
 										 parcalar[j * 6 + 2].Substring(0, 4) + " " + parcalar[j * 6 + 2].Substring(4, 6) + " " + parcalar[j * 6 + 2].Substring(10, 4));
 									}
@@ -626,12 +633,13 @@ namespace MimeFen.Droid.DependencyServices
                                     buffer = null;
                                 }
                             }
-                            catch (Exception)
+                            catch (Exception exception)
                             {
-
+                                hata = exception;
                             }
                             await Task.Delay(3000);
                             _socket.Close();
+                            if (hata != null) throw hata;
                         }
                     }
 

@@ -73,6 +73,8 @@ namespace MimeFen.Tests
             Assert.Contains("10 TL       : 3\r\n", metin);
             Assert.Contains("Uzun bir tur adi : 12\r\n", metin);
             Assert.Equal(3, metin.Split(new string('-', 32) + "\r\n").Length - 1);
+            // A row with no kind fails mid-report, and the caller must see it.
+            await Assert.ThrowsAsync<NullReferenceException>(() => servis.GunlukRaporYaz(new List<GunlukSatis> { new GunlukSatis() }, "14.12.2026", "PT-210"));
         }
 
         [Fact]
@@ -115,9 +117,9 @@ namespace MimeFen.Tests
         }
 
         [Fact]
-        public async Task FisYaz_ShortPinStopsTheSlipWithoutThrowing()
+        public async Task FisYaz_ShortPinStopsTheSlipAndThrows()
         {
-            await servis.FisYaz("a!b!12345!S-1!10 TL!31.12.2027", "PT-210", 1);
+            await Assert.ThrowsAsync<ArgumentOutOfRangeException>(() => servis.FisYaz("a!b!12345!S-1!10 TL!31.12.2027", "PT-210", 1));
             Assert.EndsWith("PIN CODE : \r\n", YazilanMetin());
         }
 
