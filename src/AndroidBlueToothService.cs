@@ -389,9 +389,9 @@ namespace MimeFen.Droid.DependencyServices
         /// Returns a completed task when there is no current application or main page, so the alert
         /// is silently skipped in that case.
         /// </summary>
-        private Task DisplayAlert(string v1, string v2, string v3)
+        private Task DisplayAlert(string title, string message, string cancel)
         {
-            return Xamarin.Forms.Application.Current?.MainPage?.DisplayAlert(v1, v2, v3) ?? Task.CompletedTask;
+            return Xamarin.Forms.Application.Current?.MainPage?.DisplayAlert(title, message, cancel) ?? Task.CompletedTask;
         }
 
         /// <summary>
