@@ -73,7 +73,7 @@ namespace MimeFen.Droid.DependencyServices
             /// </summary>
             public static byte[] FEED_PAPER_AND_CUT = { 0x1D, 0x56, 66, 0x00 };
             public static byte[] SELECT_CYRILLIC_CHARACTER_CODE_TABLE = { 0x1B, 0x74, 0x11 };
-            public static byte[] SELECT_BIT_IMAGE_MODE = { 0x1B, 0x2A, 1, (byte)0xFF, 0x00 };
+            public static byte[] SELECT_BIT_IMAGE_MODE = { 0x1B, 0x2A, 1, 0xFF, 0x00 };
             /// <summary>
             /// ESC 3 n sets line spacing to n motion units.
             /// </summary>
