@@ -206,12 +206,11 @@ namespace MimeFen.Droid.DependencyServices
 
                                 //LOGO
                                 byte[] buffer = null;
-                                byte[] buff = null;
 
                                 // The logo is sent as 5 bands of 256 bytes, so the source array
                                 // must hold at least 1280 bytes. If it is shorter, the Write call
                                 // below throws and the rest of the report is skipped.
-                                buff = byteCevir(dil.ixletix_logo_256_40);
+                                byte[] buff = byteCevir(dil.ixletix_logo_256_40);
                                 for (int i2 = 0; i2 < 5; i2++)
                                 {
                                     using (var bitmapstream = new MemoryStream())
@@ -341,9 +340,8 @@ namespace MimeFen.Droid.DependencyServices
 
                                 //LOGO
                                 byte[] buffer = null;
-                                byte[] buff = null;
 
-                                buff = byteCevir(dil.ixletix_logo_256_40);
+                                byte[] buff = byteCevir(dil.ixletix_logo_256_40);
                                 for (int i2 = 0; i2 < 5; i2++)
                                 {
                                     using (var bitmapstream = new MemoryStream())
@@ -433,11 +431,10 @@ namespace MimeFen.Droid.DependencyServices
 
                                     //LOGO
                                     byte[] buffer = null;
-                                    byte[] buff = null;
 
                                     // The bit-reversed logo is rebuilt for each slip; it needs at
                                     // least 1280 bytes, as in the daily report.
-                                    buff = byteCevir(dil.ixletix_logo_256_40);
+                                    byte[] buff = byteCevir(dil.ixletix_logo_256_40);
                                     for (int i = 0; i < 5; i++)
                                     {
                                         using (var bitmapstream = new MemoryStream())
