@@ -218,7 +218,7 @@ namespace MimeFen.Droid.DependencyServices
                                         // ESC * m nL nH: with m = 1 each column is one byte (8
                                         // dots tall), and the width is nL + 256 × nH = 0 + 256 =
                                         // 256 columns. That is why exactly 256 bytes follow.
-                                        bitmapstream.WriteByte(0x1b);
+                                        bitmapstream.WriteByte(PrinterCommands.ESC);
                                         bitmapstream.WriteByte(0x2a);
                                         bitmapstream.WriteByte(0x01); //Densite print
                                         bitmapstream.WriteByte(0x00); //n        L
@@ -226,7 +226,7 @@ namespace MimeFen.Droid.DependencyServices
                                         // Band i2 starts at byte 256 × i2. Five bands of 8 dots
                                         // each give a logo 40 dots tall.
                                         bitmapstream.Write(buff, 256 * i2, 256);
-                                        bitmapstream.WriteByte(0x0d);
+                                        bitmapstream.WriteByte(PrinterCommands.CR);
                                         buffer = bitmapstream.ToArray();
                                         // Size and alignment are sent again before every band, so
                                         // each band prints centered at normal size.
@@ -346,13 +346,13 @@ namespace MimeFen.Droid.DependencyServices
                                 {
                                     using (var bitmapstream = new MemoryStream())
                                     {
-                                        bitmapstream.WriteByte(0x1b);
+                                        bitmapstream.WriteByte(PrinterCommands.ESC);
                                         bitmapstream.WriteByte(0x2a);
                                         bitmapstream.WriteByte(0x01); //Densite print
                                         bitmapstream.WriteByte(0x00); //n        L
                                         bitmapstream.WriteByte(0x01);//n        H
                                         bitmapstream.Write(buff, 256 * i2, 256);
-                                        bitmapstream.WriteByte(0x0d);
+                                        bitmapstream.WriteByte(PrinterCommands.CR);
                                         buffer = bitmapstream.ToArray();
                                         await _socket.OutputStream.WriteAsync(PrinterCommands.SELECT_FONT_A, 0, PrinterCommands.SELECT_FONT_A.Length);
                                         await _socket.OutputStream.WriteAsync(PrinterCommands.ESC_ALIGN_CENTER, 0, PrinterCommands.ESC_ALIGN_CENTER.Length);
@@ -439,13 +439,13 @@ namespace MimeFen.Droid.DependencyServices
                                     {
                                         using (var bitmapstream = new MemoryStream())
                                         {
-                                            bitmapstream.WriteByte(0x1b);
+                                            bitmapstream.WriteByte(PrinterCommands.ESC);
                                             bitmapstream.WriteByte(0x2a);
                                             bitmapstream.WriteByte(0x01); //Densite print
                                             bitmapstream.WriteByte(0x00); //n        L
                                             bitmapstream.WriteByte(0x01);//n        H
                                             bitmapstream.Write(buff, 256 * i, 256);
-                                            bitmapstream.WriteByte(0x0d);
+                                            bitmapstream.WriteByte(PrinterCommands.CR);
                                             buffer = bitmapstream.ToArray();
                                             await _socket.OutputStream.WriteAsync(PrinterCommands.FONT_1X, 0, PrinterCommands.FONT_1X.Length);
                                             await _socket.OutputStream.WriteAsync(PrinterCommands.ESC_ALIGN_CENTER, 0, PrinterCommands.ESC_ALIGN_CENTER.Length);
@@ -579,7 +579,7 @@ namespace MimeFen.Droid.DependencyServices
                                         await _socket.OutputStream.WriteAsync(PrinterCommands.ESC_ALIGN_LEFT, 0, PrinterCommands.ESC_ALIGN_CENTER.Length);
                                         using (var bitmapstream = new MemoryStream())
                                         {
-                                            bitmapstream.WriteByte(0x1b);
+                                            bitmapstream.WriteByte(PrinterCommands.ESC);
                                             bitmapstream.WriteByte(0x2a);
                                             bitmapstream.WriteByte(0x01); //Densite print
                                             // nL = 0x80 (128) and nH = 1 give 128 + 256 = 384
@@ -589,7 +589,7 @@ namespace MimeFen.Droid.DependencyServices
                                             bitmapstream.WriteByte(0x80); //n        L
                                             bitmapstream.WriteByte(0x01);//n        H
                                             bitmapstream.Write(buff, 384 * k, 384);
-                                            bitmapstream.WriteByte(0x0d);
+                                            bitmapstream.WriteByte(PrinterCommands.CR);
                                             buffer = bitmapstream.ToArray();
                                             await _socket.OutputStream.WriteAsync(buffer, 0, buffer.Length);
 
