@@ -160,7 +160,7 @@ namespace MimeFen.Droid.DependencyServices
                 {
                     // This is the standard Serial Port Profile UUID. The printer must expose SPP
                     // for the connection to succeed.
-                    using (var socket = device?.CreateRfcommSocketToServiceRecord(UUID.FromString("00001101-0000-1000-8000-00805f9b34fb")))
+                    using (var socket = device.CreateRfcommSocketToServiceRecord(UUID.FromString("00001101-0000-1000-8000-00805f9b34fb")))
 
                     {
                         socket?.Connect();
@@ -190,7 +190,7 @@ namespace MimeFen.Droid.DependencyServices
                     ?? throw new ArgumentException("No paired printer is named " + printerName, nameof(printerName));
                 try
                 {
-                    using (var _socket = device?.CreateRfcommSocketToServiceRecord(UUID.FromString("00001101-0000-1000-8000-00805f9b34fb")))
+                    using (var _socket = device.CreateRfcommSocketToServiceRecord(UUID.FromString("00001101-0000-1000-8000-00805f9b34fb")))
 
                     {
                         // Connect blocks until the link is up and throws if it cannot connect.
@@ -329,7 +329,7 @@ namespace MimeFen.Droid.DependencyServices
                     ?? throw new ArgumentException("No paired printer is named " + printerName, nameof(printerName));
                 try
                 {
-                    using (var _socket = device?.CreateRfcommSocketToServiceRecord(UUID.FromString("00001101-0000-1000-8000-00805f9b34fb")))
+                    using (var _socket = device.CreateRfcommSocketToServiceRecord(UUID.FromString("00001101-0000-1000-8000-00805f9b34fb")))
 
                     {
                         _socket?.Connect();
@@ -406,7 +406,7 @@ namespace MimeFen.Droid.DependencyServices
                     ?? throw new ArgumentException("No paired printer is named " + printerName, nameof(printerName));
                 try
                 {
-                    using (var _socket = device?.CreateRfcommSocketToServiceRecord(UUID.FromString("00001101-0000-1000-8000-00805f9b34fb")))
+                    using (var _socket = device.CreateRfcommSocketToServiceRecord(UUID.FromString("00001101-0000-1000-8000-00805f9b34fb")))
 
                     {
                         _socket?.Connect();
